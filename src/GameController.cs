@@ -174,9 +174,8 @@ public class GameController : MonoBehaviour
 
             GameObject g = Instantiate(anim_Butter[t - 1], LinePos[LinePos.Count - 1], Quaternion.identity);
             g.transform.SetParent(Parent.transform, false);
-            // Random.Range with ints excludes the upper bound, so the last entry of All_Path is
-            // never chosen, and an array of one element always gives index 0.
-            int ran = UnityEngine.Random.Range(0, All_Path.Length - 1);
+            // Random.Range with ints excludes the upper bound, so any entry of All_Path can be chosen.
+            int ran = UnityEngine.Random.Range(0, All_Path.Length);
             // The chosen path is moved to start 78 units to the right of the path's last point, so
             // the butterfly flies from where the pair was matched.
             All_Path[ran].GetComponent<SWS.PathManager>().transform.localPosition = new Vector3(LinePos[LinePos.Count - 1].x + 78f, LinePos[LinePos.Count - 1].y, LinePos[LinePos.Count - 1].z);
@@ -964,6 +963,9 @@ public class GameController : MonoBehaviour
                     }
 
                 }
+                // The search leaves no tile selected, so the next tap starts a new selection.
+                First_Clicked_Object = null;
+                Second_Clicked_Object = null;
 
             }
 
@@ -1036,7 +1038,7 @@ public class GameController : MonoBehaviour
     public List<GameObject> Right_LIST = new List<GameObject>();
     public List<GameObject> Possible = new List<GameObject>();
     /// <summary>
-    /// Shows the hint markers, pulses both tiles twice, then keeps HINT set for 2 more seconds.
+    /// Shows the hint markers, pulses both tiles twice, then clears HINT after 2 more seconds.
     /// </summary>
     IEnumerator HintAnim(GameObject one, GameObject two)
     {
@@ -1055,6 +1057,7 @@ public class GameController : MonoBehaviour
         iTween.ScaleTo(one, iTween.Hash("x", 1f, "y", 1f, "time", 0.2f, "easetype", iTween.EaseType.linear));
         iTween.ScaleTo(two, iTween.Hash("x", 1f, "y", 1f, "time", 0.2f, "easetype", iTween.EaseType.linear));
         yield return new WaitForSeconds(2f);
+        HINT = false;
     }
     #endregion
     #region Check

@@ -152,7 +152,7 @@ public class GamePlay : MonoBehaviour
 
     public void Suffle_Card_Positions()
     {
-        foreach (Sprite go in CardsOriginalSprite)
+        foreach (Sprite go in CardsOriginalSprite.ToArray())
         {
             for (int jj = 0; jj < CardsOriginalSprite.Count; jj++)
             {
@@ -290,8 +290,8 @@ public class GamePlay : MonoBehaviour
             Off.SetActive(false);
             Debug.Log("Sound ON");
         }
-        // The stored value is the volume cast to int, so it is 0 or 1.
-        PlayerPrefs.SetInt("Sound", (int)SoundBase.Instance.GetComponent<AudioSource>().volume);
+        // 1 while the off icon is shown, as Start reads it.
+        PlayerPrefs.SetInt("Sound", Off.activeSelf ? 1 : 0);
         PlayerPrefs.Save();
     }
 
@@ -309,7 +309,7 @@ public class GamePlay : MonoBehaviour
             Off.SetActive(false);
             Debug.Log("Music ON");
         }
-        PlayerPrefs.SetInt("Music", (int)MusicBase.Instance.GetComponent<AudioSource>().volume);
+        PlayerPrefs.SetInt("Music", Off.activeSelf ? 1 : 0);
         PlayerPrefs.Save();
     }
 

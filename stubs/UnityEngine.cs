@@ -15,7 +15,7 @@ namespace UnityEngine
     /// <summary>The stand-in's host: the loaded scene's objects, the registered scenes, frames and coroutines.</summary>
     public static class Engine
     {
-        public const float FrameTime = 0.02f;
+        const float FrameTime = 0.02f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static readonly List<Routine> routines = new List<Routine>();

@@ -215,13 +215,16 @@ public class GameController : MonoBehaviour
 
     }
     /// <summary>
-    /// Called when a pair cannot be joined: it resets the scale of the first tile and vibrates the
-    /// device.
+    /// Called when a pair cannot be joined: it resets the scale of the first tile and, outside the
+    /// hint search, vibrates the device.
     /// </summary>
     public void SetOriginalPos()
     {
         First_Clicked_Object.transform.localScale = Vector3.one;
-        Handheld.Vibrate();
+        if (!HINT1)
+        {
+            Handheld.Vibrate();
+        }
 
     }
     /// <summary>
@@ -928,7 +931,9 @@ public class GameController : MonoBehaviour
             if (count == 0)
             {
                 // Setting HINT1 makes MainLogic record connectable pairs in Possible instead of
-                // removing them.
+                // removing them. The search uses the selection slots, so the player's first tile
+                // is kept aside.
+                GameObject selected = First_Clicked_Object;
                 HINT1 = true;
                 // The search starts from rows 0 to 8 only, since the later checks look at the same
                 // row further right and at the rows below.
@@ -963,9 +968,10 @@ public class GameController : MonoBehaviour
                     }
 
                 }
-                // The search leaves no tile selected, so the next tap starts a new selection.
-                First_Clicked_Object = null;
+                // The player's first tile is selected again, and the next pair is a real one.
+                First_Clicked_Object = selected;
                 Second_Clicked_Object = null;
+                HINT1 = false;
 
             }
 

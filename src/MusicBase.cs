@@ -3,17 +3,21 @@ using UnityEngine;
 public class MusicBase : MonoBehaviour
 {
     /// <summary>
-    /// Only the first instance is kept, and later copies destroy themselves. The object is parented
-    /// under the main camera when it has no parent.
+    /// Only the first instance is kept, and later copies destroy themselves. The object is placed
+    /// at the main camera and stays a root object, as DontDestroyOnLoad keeps root objects only.
     /// </summary>
     void Awake()
     {
         if (transform.parent == null)
         {
-            transform.parent = Camera.main.transform;
-            transform.localPosition = Vector3.zero;
+            transform.position = Camera.main.transform.position;
         }
         DontDestroyOnLoad(gameObject);
+        // The stored setting is 1 while music is off, as GamePlay shows it.
+        if (PlayerPrefs.GetInt("Music") == 1)
+        {
+            GetComponent<AudioSource>().volume = 0;
+        }
         if (Instance == null)
         {
             Instance = this;

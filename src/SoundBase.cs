@@ -13,10 +13,14 @@ public class SoundBase : MonoBehaviour
     {
         if (transform.parent == null)
         {
-            transform.parent = Camera.main.transform;
-            transform.localPosition = Vector3.zero;
+            transform.position = Camera.main.transform.position;
         }
         DontDestroyOnLoad(gameObject);
+        // The stored setting is 1 while sound is off, as GamePlay shows it.
+        if (PlayerPrefs.GetInt("Sound") == 1)
+        {
+            GetComponent<AudioSource>().volume = 0;
+        }
         if (Instance == null)
         {
             Instance = this;

@@ -203,9 +203,10 @@ namespace UnityEngine
             Engine.objects.Remove(go);
         }
 
+        /// <summary>Like the engine, keeps root objects only.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            ((GameObject)target).kept = true;
+            ((GameObject)target).kept = ((GameObject)target).transform.parent == null;
         }
 
         /// <summary>The first component of type T on an active object of the scene, or null.</summary>
@@ -252,6 +253,10 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
+            if (destroyed)
+            {
+                throw new InvalidOperationException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            }
             return components.OfType<T>().FirstOrDefault();
         }
 
@@ -607,9 +612,10 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        /// <summary>There is no device to vibrate.</summary>
+        /// <summary>There is no device: the call is printed.</summary>
         public static void Vibrate()
         {
+            Console.WriteLine("Vibrate");
         }
     }
 }

@@ -21,10 +21,16 @@ public class GameTests
 
     public GameTests()
     {
+        PlayerPrefs.DeleteAll();
+        Launch();
+    }
+
+    /// <summary>Starts the app anew on the first scene, keeping PlayerPrefs.</summary>
+    static void Launch()
+    {
         Engine.Clear();
         SoundBase.Instance = null;
         MusicBase.Instance = null;
-        PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
         AdmobController.instance.interstitial.loaded = false;
         Application.LoadLevel(0);
@@ -209,13 +215,14 @@ public class GameTests
         LoadMain();
         ClearAll();
         // Nothing adjacent or on an edge: the full search finds (3,3)-(5,6) and then tries the
-        // blocked (7,2)-(7,4).
+        // blocked (7,2)-(7,4); the player's selected (3,3) stays selected.
         Set(3, 3, 20);
         Set(5, 6, 20);
         Set(7, 2, 19);
         Set(7, 3, 1);
         Set(7, 4, 19);
-        Game.OnClkHintBtn();
+        Tap(3, 3);
+        Assert.DoesNotContain("Vibrate", Printed(Game.OnClkHintBtn));
         Engine.Run(0.1f);
         Assert.Equal(2, PlayerPrefs.GetInt("Hint"));
         Assert.True(Game.Hint1.activeSelf);
@@ -223,8 +230,8 @@ public class GameTests
         Assert.Equal(Tile(5, 6).transform.localPosition, Game.Hint2.transform.localPosition);
         Engine.Run(3);
         Assert.False(Game.Hint1.activeSelf);
-        Tap(3, 3);
-        Assert.Same(Tile(3, 3), Game.First_Clicked_Object);
+        Tap(5, 6);
+        Assert.Equal("1", Play.Score.text);
 
         PlayerPrefs.SetInt("Hint", 0);
         Game.OnClkHintBtn();
@@ -287,6 +294,9 @@ public class GameTests
         Engine.Run(0.1f);
         Assert.True(Play.SoundOff_icon.activeSelf && Play.MusicOff_icon.activeSelf);
         Assert.DoesNotContain("Btnclick", Printed(Play.RateUs));
+        Launch();
+        Assert.DoesNotContain("Btnclick", Printed(LoadMain));
+        Assert.Equal(0, MusicBase.Instance.GetComponent<AudioSource>().volume);
 
         Play.SoundOff(Play.SoundOff_icon);
         Play.MusicOff(Play.MusicOff_icon);

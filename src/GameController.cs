@@ -16,7 +16,7 @@ public class GameController : MonoBehaviour
     public GameObject[] All_Path;
     
 
-    string F, S;
+    string firstName, secondName;
     internal int Score;
     public bool HINT, HINT1;
     #region PopUp Referance
@@ -82,7 +82,7 @@ public class GameController : MonoBehaviour
         GamePlay.Inst.Score_Text.text = "" + Score;
 
     }
-    public IEnumerator LDF()
+    public IEnumerator JoinPair()
     {
 
         // HINT1 marks a dry run made while searching for hints: a found pair is recorded in
@@ -145,8 +145,6 @@ public class GameController : MonoBehaviour
             Color tempColor = First_Clicked_Object.GetComponent<Image>().color;
             tempColor.a = 0f;
             First_Clicked_Object.GetComponent<Image>().color = tempColor;
-            Color tempColor1 = Second_Clicked_Object.GetComponent<Image>().color;
-            tempColor.a = 0f;
             Second_Clicked_Object.GetComponent<Image>().color = tempColor;
             
             for (int a = 0; a < LinePos.Count; a++)
@@ -168,22 +166,22 @@ public class GameController : MonoBehaviour
             }
             yield return new WaitForSeconds(0.1f);
 
-            // The sprite name must parse as a positive integer; it selects anim_Butter[t - 1], so
-            // a sprite named "1" uses the first butterfly prefab.
-            int t = int.Parse(ForAnim1.GetComponent<Image>().sprite.name);
+            // The sprite name must parse as a positive integer; it selects
+            // anim_Butter[butterflyNo - 1], so a sprite named "1" uses the first butterfly prefab.
+            int butterflyNo = int.Parse(ForAnim1.GetComponent<Image>().sprite.name);
 
-            GameObject g = Instantiate(anim_Butter[t - 1], LinePos[LinePos.Count - 1], Quaternion.identity);
-            g.transform.SetParent(Parent.transform, false);
+            GameObject butterfly = Instantiate(anim_Butter[butterflyNo - 1], LinePos[LinePos.Count - 1], Quaternion.identity);
+            butterfly.transform.SetParent(Parent, false);
             // Random.Range with ints excludes the upper bound, so any entry of All_Path can be chosen.
-            int ran = UnityEngine.Random.Range(0, All_Path.Length);
+            int pathIndex = UnityEngine.Random.Range(0, All_Path.Length);
             // The chosen path is moved to start 78 units to the right of the path's last point, so
             // the butterfly flies from where the pair was matched.
-            All_Path[ran].GetComponent<SWS.PathManager>().transform.localPosition = new Vector3(LinePos[LinePos.Count - 1].x + 78f, LinePos[LinePos.Count - 1].y, LinePos[LinePos.Count - 1].z);
-            g.GetComponent<SWS.splineMove>().pathContainer = All_Path[ran].GetComponent<SWS.PathManager>();
+            All_Path[pathIndex].GetComponent<SWS.PathManager>().transform.localPosition = new Vector3(LinePos[LinePos.Count - 1].x + 78f, LinePos[LinePos.Count - 1].y, LinePos[LinePos.Count - 1].z);
+            butterfly.GetComponent<SWS.splineMove>().pathContainer = All_Path[pathIndex].GetComponent<SWS.PathManager>();
             // Resetting positionCount hides the connecting line once the pair has flown off.
             Line.GetComponent<LineRenderer>().positionCount = 0;
             LinePos.Clear();
-            ForAnim1.transform.rotation = Quaternion.Euler(0, 0, 0);
+            ForAnim1.transform.rotation = Quaternion.identity;
             ForAnim1.SetActive(false);
             ForAnim2.SetActive(false);
             // The available lists are rebuilt from scratch after every removal; an empty result
@@ -233,28 +231,28 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void UpDown(float f)
     {
-        Vector3 temp = new Vector3(First_Clicked_Object.transform.localPosition.x, f, First_Clicked_Object.transform.localPosition.z);
+        Vector3 firstCorner = new Vector3(First_Clicked_Object.transform.localPosition.x, f, First_Clicked_Object.transform.localPosition.z);
         LinePos.Add(First_Clicked_Object.transform.localPosition);
-        LinePos.Add(temp);
+        LinePos.Add(firstCorner);
         // The z of the first tile is used for both corner points, which keeps the route in one
         // plane.
-        Vector3 temp1 = new Vector3(Second_Clicked_Object.transform.localPosition.x, f, First_Clicked_Object.transform.localPosition.z);
-        LinePos.Add(temp1);
+        Vector3 secondCorner = new Vector3(Second_Clicked_Object.transform.localPosition.x, f, First_Clicked_Object.transform.localPosition.z);
+        LinePos.Add(secondCorner);
         LinePos.Add(Second_Clicked_Object.transform.localPosition);
-        StartCoroutine(LDF());
+        StartCoroutine(JoinPair());
     }
     /// <summary>
     /// Builds the same three-segment route as UpDown, going sideways to the line x = f.
     /// </summary>
     public void LeftRight(float f)
     {
-        Vector3 temp = new Vector3(f, First_Clicked_Object.transform.localPosition.y, First_Clicked_Object.transform.localPosition.z);
+        Vector3 firstCorner = new Vector3(f, First_Clicked_Object.transform.localPosition.y, First_Clicked_Object.transform.localPosition.z);
         LinePos.Add(First_Clicked_Object.transform.localPosition);
-        LinePos.Add(temp);
-        Vector3 temp1 = new Vector3(f, Second_Clicked_Object.transform.localPosition.y, First_Clicked_Object.transform.localPosition.z);
-        LinePos.Add(temp1);
+        LinePos.Add(firstCorner);
+        Vector3 secondCorner = new Vector3(f, Second_Clicked_Object.transform.localPosition.y, First_Clicked_Object.transform.localPosition.z);
+        LinePos.Add(secondCorner);
         LinePos.Add(Second_Clicked_Object.transform.localPosition);
-        StartCoroutine(LDF());
+        StartCoroutine(JoinPair());
     }
     #region DIrect connect
     public List<Vector3> LinePos = new List<Vector3>();
@@ -340,7 +338,7 @@ public class GameController : MonoBehaviour
         {
             LinePos.Add(First_Clicked_Object.transform.localPosition);
             LinePos.Add(Second_Clicked_Object.transform.localPosition);
-            StartCoroutine(LDF());
+            StartCoroutine(JoinPair());
         }
         else if (firstRow == secondRow && firstRow == 0)
         {
@@ -375,35 +373,35 @@ public class GameController : MonoBehaviour
     {
         if (First_Clicked_Object.GetComponent<Image>().sprite.name == Second_Clicked_Object.GetComponent<Image>().sprite.name)
         {
-            F = First_Clicked_Object.name;
-            S = Second_Clicked_Object.name;
+            firstName = First_Clicked_Object.name;
+            secondName = Second_Clicked_Object.name;
             // Tile names encode the grid cell as one row digit followed by the column digits, so
             // "312" is row 3, column 12; rows above 9 would break this split.
-            int FSR = int.Parse(F.Substring(0, 1));
-            int FSC = int.Parse(F.Substring(1));
-            int SSR = int.Parse(S.Substring(0, 1));
-            int SSC = int.Parse(S.Substring(1));
+            int firstRow = int.Parse(firstName.Substring(0, 1));
+            int firstColumn = int.Parse(firstName.Substring(1));
+            int secondRow = int.Parse(secondName.Substring(0, 1));
+            int secondColumn = int.Parse(secondName.Substring(1));
             // Vertically adjacent cells in the same column always connect with a single segment.
-            if ((FSR - 1 == SSR || FSR + 1 == SSR) && FSC == SSC)
+            if ((firstRow - 1 == secondRow || firstRow + 1 == secondRow) && firstColumn == secondColumn)
             {
-                if (F.Substring(1) == S.Substring(1))
+                if (firstName.Substring(1) == secondName.Substring(1))
                 {
                     LinePos.Add(First_Clicked_Object.transform.localPosition);
                     LinePos.Add(Second_Clicked_Object.transform.localPosition);
-                    StartCoroutine(LDF());
+                    StartCoroutine(JoinPair());
                 }
                 else
                 {
                     SetOriginalPos();
                 }
             }
-            else if ((FSC - 1 == SSC || FSC + 1 == SSC) && FSR == SSR)
+            else if ((firstColumn - 1 == secondColumn || firstColumn + 1 == secondColumn) && firstRow == secondRow)
             {
-                if (F.Substring(0, 1) == S.Substring(0, 1))
+                if (firstName.Substring(0, 1) == secondName.Substring(0, 1))
                 {
                     LinePos.Add(First_Clicked_Object.transform.localPosition);
                     LinePos.Add(Second_Clicked_Object.transform.localPosition);
-                    StartCoroutine(LDF());
+                    StartCoroutine(JoinPair());
                 }
                 else
                 {
@@ -414,17 +412,17 @@ public class GameController : MonoBehaviour
             {
                 // The substring comparisons repeat the row and column tests on the name text,
                 // sending tiles in one line to DirectConnect.
-                if (F.Substring(0, 1) == S.Substring(0, 1) || F.Substring(1) == S.Substring(1))
+                if (firstName.Substring(0, 1) == secondName.Substring(0, 1) || firstName.Substring(1) == secondName.Substring(1))
                 {
-                    DirectConnect(FSR, FSC, SSR, SSC);
+                    DirectConnect(firstRow, firstColumn, secondRow, secondColumn);
                 }
-                else if (FSC < SSC)
+                else if (firstColumn < secondColumn)
                 {
-                    Check_Selected____Left__to__Right____Positive(FSR, FSC, SSR, SSC);
+                    Check_Selected____Left__to__Right____Positive(firstRow, firstColumn, secondRow, secondColumn);
                 }
-                else if (FSC > SSC)
+                else if (firstColumn > secondColumn)
                 {
-                    Check_Selected____Right__to__Left____Negative(FSR, FSC, SSR, SSC);
+                    Check_Selected____Right__to__Left____Negative(firstRow, firstColumn, secondRow, secondColumn);
                 }
                 else { SetOriginalPos(); }
             }
@@ -540,11 +538,11 @@ public class GameController : MonoBehaviour
                 {
                     // The corner's name is built with the same row-then-column digits as the
                     // tiles, and GameObject.Find looks it up by that name.
-                    string temp = "" + first_selected_row + second_selected_column;
+                    string cornerName = "" + first_selected_row + second_selected_column;
                     LinePos.Add(First_Clicked_Object.transform.localPosition);
-                    LinePos.Add(GameObject.Find(temp).transform.localPosition);
+                    LinePos.Add(GameObject.Find(cornerName).transform.localPosition);
                     LinePos.Add(Second_Clicked_Object.transform.localPosition);
-                    StartCoroutine(LDF());
+                    StartCoroutine(JoinPair());
                 }
                 else
                 {
@@ -571,11 +569,11 @@ public class GameController : MonoBehaviour
 
                 if (GamePlay.Inst.squares[i, second_selected_column].name == Second_Clicked_Object.name)
                 {
-                    string temp = "" + first_selected_row + second_selected_column;
+                    string cornerName = "" + first_selected_row + second_selected_column;
                     LinePos.Add(First_Clicked_Object.transform.localPosition);
-                    LinePos.Add(GameObject.Find(temp).transform.localPosition);
+                    LinePos.Add(GameObject.Find(cornerName).transform.localPosition);
                     LinePos.Add(Second_Clicked_Object.transform.localPosition);
-                    StartCoroutine(LDF());
+                    StartCoroutine(JoinPair());
                 }
                 else
                 {
@@ -670,11 +668,11 @@ public class GameController : MonoBehaviour
 
                 if (GamePlay.Inst.squares[second_selected_row, i].name == Second_Clicked_Object.name)
                 {
-                    string temp = "" + second_selected_row + first_selected_column;
+                    string cornerName = "" + second_selected_row + first_selected_column;
                     LinePos.Add(First_Clicked_Object.transform.localPosition);
-                    LinePos.Add(GameObject.Find(temp).transform.localPosition);
+                    LinePos.Add(GameObject.Find(cornerName).transform.localPosition);
                     LinePos.Add(Second_Clicked_Object.transform.localPosition);
-                    StartCoroutine(LDF());
+                    StartCoroutine(JoinPair());
                 }
                 else
                 {
@@ -699,12 +697,12 @@ public class GameController : MonoBehaviour
             {
                 if (GamePlay.Inst.squares[second_selected_row, i].name == Second_Clicked_Object.name)
                 {
-                    string temp = "" + second_selected_row + first_selected_column;
+                    string cornerName = "" + second_selected_row + first_selected_column;
                     LinePos.Add(First_Clicked_Object.transform.localPosition);
-                    LinePos.Add(GameObject.Find(temp).transform.localPosition);
+                    LinePos.Add(GameObject.Find(cornerName).transform.localPosition);
                     LinePos.Add(Second_Clicked_Object.transform.localPosition);
 
-                    StartCoroutine(LDF());
+                    StartCoroutine(JoinPair());
                 }
                 else
                 {
@@ -1086,9 +1084,7 @@ public class GameController : MonoBehaviour
             GamePlay.Inst.Set_Text_Cmplt(Score);
             LevelComplete.SetActive(true);
             AdmobController.instance.ShowInterstitial();
-            int currentlevel = PlayerPrefs.GetInt("Current_Level");
-            currentlevel += 1;
-            PlayerPrefs.SetInt("Current_Level", currentlevel);
+            PlayerPrefs.SetInt("Current_Level", PlayerPrefs.GetInt("Current_Level") + 1);
 
 
         }

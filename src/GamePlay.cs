@@ -62,27 +62,27 @@ public class GamePlay : MonoBehaviour
         if (PlayerPrefs.GetInt("Current_Level") < 4)
         {
             Random_Limit = 10;
-            // timeleft1 keeps the full duration so Timer can show the remaining fraction.
+            // totalTime keeps the full duration so Timer can show the remaining fraction.
             Timer.Inst.timeLeft = 180;
-            Timer.Inst.timeleft1 = 180;
+            Timer.Inst.totalTime = 180;
         }
         else if (PlayerPrefs.GetInt("Current_Level") < 25)
         {
             Random_Limit = 12;
             Timer.Inst.timeLeft = 300;
-            Timer.Inst.timeleft1 = 300;
+            Timer.Inst.totalTime = 300;
         }
         else if (PlayerPrefs.GetInt("Current_Level") < 40)
         {
             Random_Limit = 16;
             Timer.Inst.timeLeft = 390;
-            Timer.Inst.timeleft1 = 390;
+            Timer.Inst.totalTime = 390;
         }
         else if (PlayerPrefs.GetInt("Current_Level") >= 40)
         {
             Random_Limit = Butterfly_Sprites.Count;
             Timer.Inst.timeLeft = 480;
-            Timer.Inst.timeleft1 = 480;
+            Timer.Inst.totalTime = 480;
         }
         // The board must be built before the shuffle, and the availability check runs on the final
         // sprites.
@@ -115,13 +115,13 @@ public class GamePlay : MonoBehaviour
                 Start_Pos.x = Start_Pos.x + Difference;
                 // One draw per pair. The column++ below makes the second tile reuse it.
                 Butterfly_No = UnityEngine.Random.Range(0, Random_Limit);
-                InstantiateLevel(row, column, Start_Pos);
+                InstantiateTile(row, column, Start_Pos);
 
                 Start_Pos.x = Start_Pos.x + Difference;
                 column++;
                 if(column != max)
                 {
-                    InstantiateLevel(row, column, Start_Pos);
+                    InstantiateTile(row, column, Start_Pos);
                 }
 
                 // After the last column, x resets to -273 and y drops by Difference. For example,
@@ -138,30 +138,30 @@ public class GamePlay : MonoBehaviour
     /// Names are row then column, such as row 3 column 12 giving "312". Rows are one digit, so
     /// names are unique, and Tile_Controller relies on this to detect a repeated click.
     /// </summary>
-    void InstantiateLevel(int i, int j, Vector3 pos)
+    void InstantiateTile(int row, int column, Vector3 pos)
     {
-        GameObject GO = Instantiate(Tiles, pos, Quaternion.identity) as GameObject;
-        squares[i, j] = GO;
-        GO.GetComponent<Image>().sprite = Butterfly_Sprites[Butterfly_No];
-        CardToSet.Add(GO);
+        GameObject tile = Instantiate(Tiles, pos, Quaternion.identity);
+        squares[row, column] = tile;
+        tile.GetComponent<Image>().sprite = Butterfly_Sprites[Butterfly_No];
+        CardToSet.Add(tile);
         CardsOriginalSprite.Add(Butterfly_Sprites[Butterfly_No]);
         // With worldPositionStays false, pos acts as a position local to Board.
-        GO.transform.SetParent(Board, false);
-        GO.name = "" + i + "" + j;
+        tile.transform.SetParent(Board, false);
+        tile.name = "" + row + "" + column;
     }
 
     public void Suffle_Card_Positions()
     {
-        foreach (Sprite go in CardsOriginalSprite.ToArray())
+        foreach (Sprite sprite in CardsOriginalSprite.ToArray())
         {
-            for (int jj = 0; jj < CardsOriginalSprite.Count; jj++)
+            for (int i = 0; i < CardsOriginalSprite.Count; i++)
             {
                 // Swaps only reorder the list and never change how many of each sprite it holds,
                 // so pairs survive the shuffle.
-                int dd = UnityEngine.Random.Range(0, CardsOriginalSprite.Count);
-                Sprite k = CardsOriginalSprite[dd];
-                CardsOriginalSprite[dd] = CardsOriginalSprite[jj];
-                CardsOriginalSprite[jj] = k;
+                int rnd = UnityEngine.Random.Range(0, CardsOriginalSprite.Count);
+                Sprite tempSprite = CardsOriginalSprite[rnd];
+                CardsOriginalSprite[rnd] = CardsOriginalSprite[i];
+                CardsOriginalSprite[i] = tempSprite;
             }
         }
         Set_Random();
@@ -193,9 +193,9 @@ public class GamePlay : MonoBehaviour
         for (int i = 0; i < AvailabeCardOnBoard_Sprites.Count; i++)
         {
             int rnd = UnityEngine.Random.Range(0, AvailabeCardOnBoard_Sprites.Count);
-            Sprite tempGO = AvailabeCardOnBoard_Sprites[rnd];
+            Sprite tempSprite = AvailabeCardOnBoard_Sprites[rnd];
             AvailabeCardOnBoard_Sprites[rnd] = AvailabeCardOnBoard_Sprites[i];
-            AvailabeCardOnBoard_Sprites[i] = tempGO;
+            AvailabeCardOnBoard_Sprites[i] = tempSprite;
         }
         SuffleDone();
     }

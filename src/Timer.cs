@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 public class Timer : MonoBehaviour
 {
 	public static Timer Inst;
 	
 	internal float timeLeft;
-	internal float timeleft1;
+	internal float totalTime;
 	public Slider slider;
 	bool Once;
 	// Use this for initialization
@@ -24,7 +23,7 @@ public class Timer : MonoBehaviour
 	{
 		timeLeft -= Time.deltaTime;
 		// This shows the remaining fraction. For example, 90 s left of 180 gives 0.5.
-		slider.value = timeLeft / timeleft1;
+		slider.value = timeLeft / totalTime;
 		// Once makes the game-over steps run a single time, even though timeLeft keeps falling
 		// below zero.
 		if(timeLeft < 0 && Once) {
@@ -34,8 +33,6 @@ public class Timer : MonoBehaviour
             AdmobController.instance.ShowInterstitial ();
 			Once = false;
 		}
-
-		DateTime date1 = DateTime.Now;
 
 	}
 }

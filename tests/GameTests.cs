@@ -129,14 +129,14 @@ public class GameTests
         Assert.Equal(140, tiles.Distinct().Count(t => t != null));
         Assert.All(tiles.GroupBy(t => t.GetComponent<Image>().sprite), g => Assert.True(g.Count() % 2 == 0, "sprite " + g.Key.name));
         Assert.Equal("1", Play.Level_Text.text);
-        Assert.Equal(180, Timer.Inst.timeleft1);
+        Assert.Equal(180, Timer.Inst.totalTime);
 
         PlayerPrefs.SetInt("Current_Level", 30);
         Play.RetryCurrentLevel();
         Engine.Run(0.1f);
         Assert.Equal("30", Play.Level_Text.text);
         Assert.All(Play.squares.Cast<GameObject>(), t => Assert.InRange(int.Parse(t.GetComponent<Image>().sprite.name), 1, 16));
-        Assert.Equal(390, Timer.Inst.timeleft1);
+        Assert.Equal(390, Timer.Inst.totalTime);
     }
 
     [Fact]

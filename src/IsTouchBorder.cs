@@ -5,9 +5,9 @@ public class IsTouchBorder : MonoBehaviour
     /// <summary>
     /// This only logs the name of the collider that was hit.
     /// </summary>
-    void OnCollisionEnter2D(Collision2D collider2D)
+    void OnCollisionEnter2D(Collision2D collision)
     {
-        Debug.Log("Col ==== >>> " + collider2D.collider.name);
+        Debug.Log("Col ==== >>> " + collision.collider.name);
     }
 
 }
